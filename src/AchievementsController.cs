@@ -1,0 +1,47 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class AchievementsController : MonoBehaviour
+{
+	internal List<Achievement> achievementsList;
+
+    public AchievementsController()
+    {
+        List<Achievement> achievement = new List<Achievement>();
+        achievement.Add(new Achievement(AchievementName.Run3000, "Run 3000 meters", "YOUR_ACHIEVEMENT_ID_RUN3000", false));
+        achievement.Add(new Achievement(AchievementName.Run5000, "Run 5000 meters", "YOUR_ACHIEVEMENT_ID_RUN5000", false));
+        achievement.Add(new Achievement(AchievementName.Coins10000, "Collect 10000 coins", "YOUR_ACHIEVEMENT_ID_COINS10000", false));
+        achievement.Add(new Achievement(AchievementName.Unlock3, "Unlock 3 players", "YOUR_ACHIEVEMENT_ID_UNLOCK3", false));
+        achievement.Add(new Achievement(AchievementName.Die50, "Die 50 times", "YOUR_ACHIEVEMENT_ID_DIE50", false));
+        achievementsList = achievement;
+    }
+
+    public void SumbitAchievement(AchievementName name){
+		if (achievementsList [(int)name].achivementComplete == false && GameController.loginForAchievements == true)
+		{
+			SA.Pattern.Singleton<UM_GameServiceManager>.Instance.UnlockAchievement(name.ToString());
+		}
+	}
+
+    public void ShowAchievements()
+    {
+		SA.Pattern.Singleton<UM_GameServiceManager>.Instance.ShowAchievementsUI();
+	}
+
+}
+
+public class Achievement
+{
+    public AchievementName name;
+    public string nameGoogle;
+    public string idGoogle;
+    public bool achivementComplete;
+    
+    public Achievement(AchievementName _name, string _nameGoogle, string _idGoogle, bool _achivementComplete = false)
+    {
+        name = _name;
+        nameGoogle = _nameGoogle;
+        idGoogle = _idGoogle;
+        achivementComplete = _achivementComplete;
+    }
+}

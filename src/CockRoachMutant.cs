@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// This class derives from GenericEnemy class.
+/// </summary>
+public class CockRoachMutant : GenericEnemy {
+	
+}
