@@ -30,6 +30,18 @@ public class AchievementsController : MonoBehaviour
 
 }
 
+/// <summary>
+/// The order matters: each value is the index of its achievement in achievementsList.
+/// </summary>
+public enum AchievementName
+{
+    Run3000,
+    Run5000,
+    Coins10000,
+    Unlock3,
+    Die50
+}
+
 public class Achievement
 {
     public AchievementName name;

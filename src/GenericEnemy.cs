@@ -106,6 +106,7 @@ public class GenericEnemy : MonoBehaviour {
         onEnemyMelee += ActivateMeleeColliders;
 
         target = LevelController.current.GetPlayerObject().transform;
+        LevelController.enemyList.Add(this);
 
         initialLife = enemyProperties.life;
 

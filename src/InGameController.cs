@@ -82,6 +82,12 @@ public class InGameController : MonoBehaviour {
 
     #region Events
 
+    public delegate void ChangeJumpSymbol(bool doubleJump);
+    public delegate void ChangeShootSymbol(bool shoot);
+    public delegate void ShowPickedUpPowerup(PowerUps type);
+    public delegate void ChangeNumberOfBullets(int bullets);
+    public delegate void RemovePowerup(PowerUps type);
+
     public static event ChangeJumpSymbol onChangeJumpSymbol;
     public static event ChangeShootSymbol onChangeShootSymbol;
     public static event ShowPickedUpPowerup onShowPickedUpPowerup;

@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
-public class MainMenu : MonoBehaviour
+public class MainMenuController : MonoBehaviour
 {
 
 
@@ -35,6 +35,14 @@ public class MainMenu : MonoBehaviour
             loadingBar.value = async.progress;
             yield return null;
         }
+    }
+
+    /// <summary>
+    /// IAPController calls this when the store holds a receipt for the ads-free product.
+    /// </summary>
+    public void BuyAdsFree()
+    {
+        PlayerPrefs.SetInt("adsFree", 1);
     }
 
     // Use this for initialization
