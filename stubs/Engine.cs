@@ -15,7 +15,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        public const float gravity = 9.81f;
+        const float gravity = 9.81f;
         const BindingFlags members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
