@@ -71,8 +71,6 @@ public static class Scenes
         level.zoom._camera = level.zoom.gameObject.AddComponent<Camera>();
         level.zoom._player = playerObject;
         level.zoom.speed = 2;
-        level.zoom.MinSize = 50;
-        level.zoom.MaxSize = 60;
 
         level.hud = canvas.AddComponent<InGameController>();
         GameObject powerUpBar = Child("PowerUpBar", canvas.transform);
@@ -203,7 +201,6 @@ public static class Scenes
             enemyObject.transform.position = new Vector3(x, 0, 0);
             enemyObject.AddComponent<Rigidbody>();
             enemyObject.AddComponent<Collider>();
-            enemyObject.AddComponent<AudioSource>();
             Animator animator = enemyObject.AddComponent<Animator>();
             T enemy = enemyObject.AddComponent<T>();
             Wire(enemyObject.AddComponent<EventAnimatorController>(), "enemyAnimator", animator, "genericEnemy", enemy);

@@ -6,8 +6,8 @@ public class Camera_Zoom : MonoBehaviour {
 	public GameObject _player;
 	public float speed;
 
-	public float MaxSize = 7.5f;
-	public float MinSize = 5.5f;
+	public float MaxSize = 60f;
+	public float MinSize = 50f;
 
 	public float CameraSize = 6f;
 

@@ -222,9 +222,8 @@ public class GenericEnemy : MonoBehaviour {
         if (deathSound != null)
         {
 
-            // This needs an AudioSource on the same object whenever deathSound is set.
-            audioSource.clip = deathSound;
-            audioSource.Play();
+            // The clip plays from its own object, so destroying the enemy doesn't cut it off.
+            AudioSource.PlayClipAtPoint(deathSound, transform.position);
         }
 
 

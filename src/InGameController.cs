@@ -154,7 +154,6 @@ public class InGameController : MonoBehaviour {
         HandleonChangeJumpSymbol(false);
         HandleonChangeShootSymbol(false);
         index = 1;
-        coinsCollected = 0;
         HandleonHealthChange(1);
         SetupPlayer();
         for (int i = 0; i < slotsHolder.childCount; i++)
@@ -165,6 +164,7 @@ public class InGameController : MonoBehaviour {
 
         tutorialCloseButton.onClick.AddListener(delegate { CloseTutorial(); });
         HandleonCoinCollect(0);
+        coinsCollected = 0;
 
     }
 
@@ -277,7 +277,7 @@ public class InGameController : MonoBehaviour {
         coinsText.text = LevelController.coinsPerLevel.ToString();
 
         coinsCollected++;
-        if (coinsCollected >= coinsToAppearSlot * index && index < 10)
+        if (coinsCollected >= coinsToAppearSlot * index && index <= slotsHolder.childCount)
         {
             ChargePowerUp();
             index++;

@@ -469,6 +469,18 @@ namespace UnityEngine
         {
             isPlaying = true;
         }
+
+        /// <summary>
+        /// Plays the clip from a new object at the position; clips here have no length, so it stays.
+        /// </summary>
+        public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
+        {
+            GameObject sound = new GameObject("One shot audio");
+            sound.transform.position = position;
+            AudioSource source = sound.AddComponent<AudioSource>();
+            source.clip = clip;
+            source.Play();
+        }
     }
 
     public class Camera : Behaviour

@@ -45,6 +45,19 @@ public class LevelTests
     }
 
     [Fact]
+    public void CoinsPastAFullBarOfFewerSlotsChargeNoMore()
+    {
+        Object.DestroyImmediate(level.slots.GetChild(8).gameObject);
+        for (int i = 0; i < 21; i++)
+        {
+            level.AddCoin(2 + i, "CoinYellow");
+        }
+        Engine.Frame(90);
+        Assert.Equal("21", level.coins.text);
+        Assert.True(level.powerUp.interactable);
+    }
+
+    [Fact]
     public void TutorialShowsUntilItsCloseButtonHidesItForGood()
     {
         GameController.showTutorial = true;
@@ -257,6 +270,7 @@ public class LevelTests
         Assert.Equal(10, LevelController.scorePerLevel);
         Assert.Equal(1, deaths);
         Assert.Equal(new Vector3(3, 3, 0), GameObject.Find("Explosion").transform.position);
+        Assert.True(GameObject.Find("One shot audio").GetComponent<AudioSource>().isPlaying);
         Assert.Equal(3, GameObject.Find("Ammo").transform.position.x);
         Assert.False(weapon.ReadyForShooting());
     }
@@ -342,9 +356,14 @@ public class LevelTests
     public void CameraEasesTowardFiftyPlusThePlayersHeightWithinItsBounds()
     {
         Camera camera = level.zoom._camera;
+        level.player.GetComponent<Rigidbody>().useGravity = false;
+        level.player.transform.position = new Vector3(0, 3, 0);
+        Engine.Frame(300);
+        Assert.Equal(53, camera.fieldOfView, 2);
+
+        camera.fieldOfView = 60;
         level.zoom.MinSize = 52;
         level.zoom.MaxSize = 56;
-        level.player.GetComponent<Rigidbody>().useGravity = false;
         Engine.Frame();
         Assert.InRange(camera.fieldOfView, 52.5f, 59.9f);
 
