@@ -223,7 +223,7 @@ public class InGameController : MonoBehaviour {
             {
                 if (powerUpProp[i].type == type)
                 {
-                    GameObject go = Instantiate(powerUpProp[i].prefab) as GameObject;
+                    GameObject go = Instantiate(powerUpProp[i].prefab);
                     go.transform.SetParent(powerUpsParent);
                     go.transform.localScale = Vector3.one;
                     if (type == PowerUps.Ammo)

@@ -103,7 +103,7 @@ public class LevelController : MonoBehaviour
     /// </summary>
     void HandleonGeneratePowerUp(Transform place)
     {
-        GameObject powerUp = Instantiate(powerUpPrefabs[Random.Range(0, powerUpPrefabs.Length)]) as GameObject;
+        GameObject powerUp = Instantiate(powerUpPrefabs[Random.Range(0, powerUpPrefabs.Length)]);
         powerUp.transform.position = place.position;
     }
 

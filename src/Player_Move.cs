@@ -176,7 +176,7 @@ public class Player_Move : MonoBehaviour
         if (bullets > 0)
         {
             bullets--;
-            GameObject bullet = Instantiate(projectilePrefab) as GameObject;
+            GameObject bullet = Instantiate(projectilePrefab);
             bullet.tag = "PlayerBullet";
             bullet.transform.position = transform.position;
             bullet.GetComponent<GenericProjectile>().direction = Vector3.right;

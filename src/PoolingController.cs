@@ -68,7 +68,7 @@ public class PoolingController : MonoBehaviour
             }
         }
 
-        GameObject newInstance = Instantiate(prefabs[type]) as GameObject;
+        GameObject newInstance = Instantiate(prefabs[type]);
         newInstance.SetActive(false);
         instances.Add(newInstance);
         return newInstance;

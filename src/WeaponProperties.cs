@@ -49,7 +49,7 @@ public class WeaponProperties : MonoBehaviour
         if (stopped)
             return;
 
-        GameObject bullet = Instantiate(projectilePrefab) as GameObject;
+        GameObject bullet = Instantiate(projectilePrefab);
         bullet.tag = "EnemyBullet";
         bullet.transform.position = transform.position;
         bullet.GetComponent<GenericProjectile>().direction = (target.position - transform.position).normalized;

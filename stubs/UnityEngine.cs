@@ -44,7 +44,7 @@ namespace UnityEngine
         /// <summary>
         /// Copies a GameObject with its components and children; the copy is active.
         /// </summary>
-        public static Object Instantiate(GameObject original)
+        public static GameObject Instantiate(GameObject original)
         {
             return Engine.Copy(original);
         }

@@ -16,7 +16,7 @@ public class LevelTests
 
     GameObject EnemyBullet(Vector3 position)
     {
-        GameObject bullet = Object.Instantiate(level.bullet) as GameObject;
+        GameObject bullet = Object.Instantiate(level.bullet);
         bullet.tag = "EnemyBullet";
         bullet.transform.position = position;
         return bullet;
