@@ -7,13 +7,12 @@ public class AchievementsController : MonoBehaviour
 
     public AchievementsController()
     {
-        List<Achievement> achievement = new List<Achievement>();
-        achievement.Add(new Achievement(AchievementName.Run3000, "Run 3000 meters", "YOUR_ACHIEVEMENT_ID_RUN3000", false));
-        achievement.Add(new Achievement(AchievementName.Run5000, "Run 5000 meters", "YOUR_ACHIEVEMENT_ID_RUN5000", false));
-        achievement.Add(new Achievement(AchievementName.Coins10000, "Collect 10000 coins", "YOUR_ACHIEVEMENT_ID_COINS10000", false));
-        achievement.Add(new Achievement(AchievementName.Unlock3, "Unlock 3 players", "YOUR_ACHIEVEMENT_ID_UNLOCK3", false));
-        achievement.Add(new Achievement(AchievementName.Die50, "Die 50 times", "YOUR_ACHIEVEMENT_ID_DIE50", false));
-        achievementsList = achievement;
+        achievementsList = new List<Achievement>();
+        achievementsList.Add(new Achievement(AchievementName.Run3000, "Run 3000 meters", "YOUR_ACHIEVEMENT_ID_RUN3000", false));
+        achievementsList.Add(new Achievement(AchievementName.Run5000, "Run 5000 meters", "YOUR_ACHIEVEMENT_ID_RUN5000", false));
+        achievementsList.Add(new Achievement(AchievementName.Coins10000, "Collect 10000 coins", "YOUR_ACHIEVEMENT_ID_COINS10000", false));
+        achievementsList.Add(new Achievement(AchievementName.Unlock3, "Unlock 3 players", "YOUR_ACHIEVEMENT_ID_UNLOCK3", false));
+        achievementsList.Add(new Achievement(AchievementName.Die50, "Die 50 times", "YOUR_ACHIEVEMENT_ID_DIE50", false));
     }
 
     public void SumbitAchievement(AchievementName name){
