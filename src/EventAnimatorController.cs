@@ -1,6 +1,5 @@
 using UnityEngine;
 
-[SerializeField]
 public class EventAnimatorController : MonoBehaviour {
 
     [SerializeField]
